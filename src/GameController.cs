@@ -585,6 +585,8 @@ public class GameController : MonoBehaviour
 
 	public void ReliveGame()
 	{
+		Player.GetInstance().alive = true;
+		ResumeGame();
 	}
 
 	public void GameOver()
