@@ -70,9 +70,9 @@ public class GameManager : MonoBehaviour
 
 	public int playTimes { get; private set; }
 	public int selectedSkin { get; private set; }
+	public int coins { get; private set; }
+	public int best { get; private set; }
 
-	int coins;
-	int best;
 	bool[] unlockedSkins;
 	AudioSource audioSource;
 
