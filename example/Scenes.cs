@@ -34,7 +34,7 @@ public static class Scenes
 
 	static T Button<T>(string name, Transform parent, float x, float y) where T : Component
 	{
-		return Add(name, parent, x, y, typeof(Button), typeof(Image), typeof(T)).GetComponent<T>();
+		return Add(name, parent, x, y, new[] { typeof(Button), typeof(Image), typeof(T) }.Distinct().ToArray()).GetComponent<T>();
 	}
 
 	static void OnClick(GameObject go, UnityEngine.Events.UnityAction action)
@@ -120,6 +120,7 @@ public static class Scenes
 		var hint = Panel("CoinHint", prefabs, 0, 0, 1, 0.5f, typeof(Text), typeof(CoinHint)).GetComponent<CoinHint>();
 		hint.rise = new Vector3(0, 0.5f);
 		hint.hintTime = 0.5f;
+		m.coinHintPrefab = hint.gameObject;
 		m.propPrefabs = new[] { Add("CoinProp", prefabs, 0, 0), Add("SlowProp", prefabs, 0, 0), Add("BombProp", prefabs, 0, 0) };
 		m.bosses = new[] { Add("Boss", prefabs, 0, 0) };
 		return m;

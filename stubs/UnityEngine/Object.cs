@@ -80,7 +80,7 @@ namespace UnityEngine
 			// Unity's serializer makes the UnityEvent fields.
 			foreach (var field in type.GetFields(BindingFlags.Public | BindingFlags.Instance).Where(f => typeof(UnityEventBase).IsAssignableFrom(f.FieldType)))
 				field.SetValue(component, Activator.CreateInstance(field.FieldType));
-			if (!Engine.deferAwake && activeInHierarchy)
+			if (!Engine.deferAwake && component is MonoBehaviour && activeInHierarchy)
 				Engine.Awake(component);
 			return component;
 		}
