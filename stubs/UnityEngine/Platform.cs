@@ -26,8 +26,8 @@ namespace UnityEngine
 
 	public static class Screen
 	{
-		public static int width { get; set; } = 720;
-		public static int height { get; set; } = 1280;
+		public static int width { get; } = 720;
+		public static int height { get; } = 1280;
 	}
 
 	public static class LayerMask
@@ -44,7 +44,7 @@ namespace UnityEngine
 	public static class Application
 	{
 		public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
-		public static string bundleIdentifier { get; set; } = "com.example.game";
+		public static string bundleIdentifier { get; } = "com.example.game";
 
 		public static void Quit()
 		{
@@ -96,14 +96,6 @@ namespace UnityEngine
 		}
 
 		public static void SetInt(string key, int value) { values[key] = value.ToString(); }
-
-		public static string GetString(string key, string defaultValue = "")
-		{
-			string value;
-			return values.TryGetValue(key, out value) ? value : defaultValue;
-		}
-
-		public static void SetString(string key, string value) { values[key] = value; }
 
 		public static void Save() { File.WriteAllText(path, JsonSerializer.Serialize(values)); }
 	}
