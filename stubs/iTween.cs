@@ -40,7 +40,7 @@ public class iTween : MonoBehaviour
         {
             from = Position(tr, local);
             to = args.Contains("position") ? (Vector3)args["position"]
-                : new Vector3(Float(args, "x", from.x), Float(args, "y", from.y), Float(args, "z", from.z));
+                : new Vector3(Float(args, "x", from.x), from.y, from.z);
         };
         t.apply = v => Place(tr, local, Lerp(from, to, v));
     }
