@@ -54,14 +54,15 @@ public class Emoji : MonoBehaviour
 
     private void OnHidden()
     {
+        gameObject.SetActive(false);
+        // Resets to zero so the next Show pops in from nothing.
+        transform.localScale = Vector3.zero;
+
+        // Last, so a callback that shows another emoji is not hidden at once.
         if(onComplete != null)
         {
             onComplete();
         }
-
-        gameObject.SetActive(false);
-        // Resets to zero so the next Show pops in from nothing.
-        transform.localScale = Vector3.zero;
     }
 
     public void Cancel()

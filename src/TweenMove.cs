@@ -14,15 +14,16 @@ public class TweenMove : Tween
         // an absolute target, local when localSpace is set.
         if (offsetMode)
         {
+            Vector3 amount = position;
             if (useLossyScale)
             {
                 // Multiplies the offset per axis by the world scale: (1,0,0) at scale (2,2,2)
-                // becomes (2,0,0).
-                position.Scale(transform.lossyScale);
+                // becomes (2,0,0). position itself stays as set, so each play moves as far.
+                amount.Scale(transform.lossyScale);
             }
 
             iTween.MoveBy(gameObject, iTween.Hash(
-                "amount", position, "time", time, "delay", delay,
+                "amount", amount, "time", time, "delay", delay,
                 "space", localSpace ? Space.Self : Space.World,
                 "easetype", easeType, "looptype", loopType,
                 "onupdate", "OnUpdate", "oncomplete", "OnComplete"

@@ -340,6 +340,9 @@ public class GameTests
 		Assert.Equal(new[] { 3, 1 }, shaken);
 		Assert.Equal(0, image.fillAmount);
 		Assert.Equal(new[] { 2, 1 }, filled);
+		move.Play();
+		Frames(15);
+		Near(new Vector3(5, 1), move.transform.position);
 	}
 
 	[Fact]
