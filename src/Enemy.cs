@@ -129,7 +129,7 @@ public class Enemy : MonoBehaviour {
 			gameObject.layer = enemyLayerIndex;
 			elapsedTime = 0;
 		} else {
-			Debug.LogWarning ("Enemey should be alive after create tween");
+			Debug.LogWarning ("Enemy should be alive after create tween");
 			OnDead ();
 		}
 			

@@ -151,7 +151,7 @@ public class GameController : MonoBehaviour
 		bottom = GameObject.Find("Canvas/Bottom");
 		left = GameObject.Find("Canvas/Left");
 		right = GameObject.Find("Canvas/Right");
-		baseScore = GameObject.Find("Canvas/Best");
+		bestScore = GameObject.Find("Canvas/Best");
 		currentScore = GameObject.Find("Canvas/Current");
 		bottomPanel = GameObject.Find("Canvas/BottomPanel");
 		startHint = GameObject.Find("Canvas/StartHint");
@@ -161,7 +161,7 @@ public class GameController : MonoBehaviour
 		bottomOutPosition = bottom.transform.position;
 		leftOutPosition = left.transform.position;
 		rightOutPosition = right.transform.position;
-		baseScoreInPosition = baseScore.transform.position;
+		bestScoreInPosition = bestScore.transform.position;
 		currentScoreInPosition = currentScore.transform.position;
 		bottomPanelInPosition = bottomPanel.transform.position;
 		rewardButtonInPosition = rewardButton.transform.position;
@@ -178,7 +178,7 @@ public class GameController : MonoBehaviour
 		var rightRect = right.GetComponent<RectTransform>();
 		rightInPosition = new Vector2(rightOutPosition.x - rightRect.sizeDelta.x * rightRect.lossyScale.x, rightOutPosition.y);
 
-		baseScoreOutPosition = new Vector2(-baseScoreInPosition.x, baseScoreInPosition.y);
+		bestScoreOutPosition = new Vector2(-bestScoreInPosition.x, bestScoreInPosition.y);
 		currentScoreOutPosition = new Vector2(currentScoreInPosition.x * 3, currentScoreInPosition.y);
 
 		var bottomPanelRect = bottomPanel.GetComponent<RectTransform>();
@@ -247,7 +247,7 @@ public class GameController : MonoBehaviour
 	GameObject bottom;
 	GameObject left;
 	GameObject right;
-	GameObject baseScore;
+	GameObject bestScore;
 	GameObject currentScore;
 	GameObject bottomPanel;
 	GameObject startHint;
@@ -257,7 +257,7 @@ public class GameController : MonoBehaviour
 	Vector3 bottomInPosition;
 	Vector3 leftInPosition;
 	Vector3 rightInPosition;
-	Vector3 baseScoreInPosition;
+	Vector3 bestScoreInPosition;
 	Vector3 currentScoreInPosition;
 	Vector3 bottomPanelInPosition;
 	Vector3 rewardButtonInPosition;
@@ -266,7 +266,7 @@ public class GameController : MonoBehaviour
 	Vector3 bottomOutPosition;
 	Vector3 leftOutPosition;
 	Vector3 rightOutPosition;
-	Vector3 baseScoreOutPosition;
+	Vector3 bestScoreOutPosition;
 	Vector3 currentScoreOutPosition;
 	Vector3 bottomPanelOutPosition;
 	Vector3 rewardButtonOutPosition;
@@ -319,7 +319,7 @@ public class GameController : MonoBehaviour
 		iTween.MoveTo(right, iTween.Hash("position", rightOutPosition,
 										 "time", GameManager.instance.uiTweenTime,
 										 "easetype", iTween.EaseType.easeOutSine));
-		iTween.MoveTo(baseScore, iTween.Hash("position", baseScoreInPosition,
+		iTween.MoveTo(bestScore, iTween.Hash("position", bestScoreInPosition,
 											 "time", GameManager.instance.uiTweenTime,
 											 "easetype", iTween.EaseType.easeOutBack));
 		iTween.MoveTo(currentScore, iTween.Hash("position", currentScoreInPosition,
@@ -390,7 +390,7 @@ public class GameController : MonoBehaviour
 		iTween.MoveTo(right, iTween.Hash("position", rightInPosition,
 										 "time", GameManager.instance.uiTweenTime,
 										 "easetype", iTween.EaseType.easeInSine));
-		iTween.MoveTo(baseScore, iTween.Hash("position", baseScoreOutPosition,
+		iTween.MoveTo(bestScore, iTween.Hash("position", bestScoreOutPosition,
 											 "time", GameManager.instance.uiTweenTime,
 											 "easetype", iTween.EaseType.easeInBack));
 		iTween.MoveTo(currentScore, iTween.Hash("position", currentScoreOutPosition,
@@ -490,7 +490,7 @@ public class GameController : MonoBehaviour
 		Coin rv;
 		if (coinPool.Count > 0)
 		{
-			rv = coinPool.Pop() as Coin;
+			rv = coinPool.Pop();
 			rv.gameObject.SetActive(true);
 		}
 		else
@@ -540,7 +540,7 @@ public class GameController : MonoBehaviour
 		CoinHint rv;
 		if (coinHintPool.Count > 0)
 		{
-			rv = coinHintPool.Pop() as CoinHint;
+			rv = coinHintPool.Pop();
 			rv.gameObject.SetActive(true);
 		}
 		else
@@ -609,7 +609,7 @@ public class GameController : MonoBehaviour
 		bossCheckTime = -GameManager.instance.bossCheckInterval;
 		bossProbability = GameManager.instance.bossProbability;
 		enemySpeedScale = 1;
-		EliminateAllEmemies();
+		EliminateAllEnemies();
 		EliminateAllBullets();
 
 		coins.DestroyAllChildren();
@@ -628,7 +628,7 @@ public class GameController : MonoBehaviour
 		InUI(true);
 	}
 
-	private void EliminateAllEmemies()
+	private void EliminateAllEnemies()
 	{
 		for (int i = 0; i < enemies.childCount; ++i)
 		{
