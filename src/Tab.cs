@@ -50,24 +50,24 @@ public class Tab : MonoBehaviour {
 		// nothing.
 		if (pageIndex != index) {
 
-			Transform se = pageIndicators.GetChild(pageIndex);
-			Transform ee = pageIndicators.GetChild(index);
+			Transform fromIndicator = pageIndicators.GetChild(pageIndex);
+			Transform toIndicator = pageIndicators.GetChild(index);
 
-			Image se_i = se.GetComponent<Image>();
-			Image ee_i = ee.GetComponent<Image>();
+			Image fromImage = fromIndicator.GetComponent<Image>();
+			Image toImage = toIndicator.GetComponent<Image>();
 
-			Text se_t = se.Find("Text").GetComponent<Text>();
-			Text ee_t = ee.Find("Text").GetComponent<Text>();
+			Text fromText = fromIndicator.Find("Text").GetComponent<Text>();
+			Text toText = toIndicator.Find("Text").GetComponent<Text>();
 
 			// Swapping the colours moves the highlight from the old indicator to the new one,
 			// which assumes only the current indicator carries highlight colours.
-			Color c = se_i.color;
-			se_i.color = ee_i.color;
-			ee_i.color = c;
+			Color c = fromImage.color;
+			fromImage.color = toImage.color;
+			toImage.color = c;
 
-			c = se_t.color;
-			se_t.color = ee_t.color;
-			ee_t.color = c;
+			c = fromText.color;
+			fromText.color = toText.color;
+			toText.color = c;
 
 			pageIndex = index;
 
